@@ -101,7 +101,7 @@ public static class AdWrapper
             return;
         }
 
-        if (RemoteConfigWrapper.GetBool(RemoteConfigConstant.EnableAdBoot))
+        if (!RemoteConfigWrapper.GetBool(RemoteConfigConstant.EnableAdBoot))
         {
             adManager.GetInterstitialAdListener(adCategory).InvokeAdClosed(adCategory);
             return;

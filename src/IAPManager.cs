@@ -191,6 +191,7 @@ public class IAPManager : Singleton<IAPManager>, IStoreListener
             InitializePurchasing();
             return;
         }
+        extensionProvider.GetExtension<IAppleExtensions>().RestoreTransactions(result);
     }
 
     public ProductMetadata MetaData(string productId)

@@ -10,6 +10,24 @@ namespace Belravio
 		Consumable,
 		NonConsumable
 	}
+
+	public enum BannerAdSize
+	{
+		Banner,
+		Rectangle
+	}
+
+	public enum BannerAdPosition
+	{
+		Bottom
+	}
+
+	public enum AdType
+	{
+		BannerView,
+		Interstitial,
+		RewardBasedVideo
+	}
 }
 
 namespace fill

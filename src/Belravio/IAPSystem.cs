@@ -22,4 +22,12 @@ namespace Belravio
 		IAPMetadata GetMetadata( IAPProduct product );
 		IAPListener GetListener();
 	}
+
+	public class IAPMetadata
+	{
+	}
+
+	public class IAPListener
+	{
+	}
 }

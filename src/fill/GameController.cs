@@ -1,5 +1,5 @@
 using Belravio;
-using Belravio.Audio;
+using static Belravio.Audio;
 using BelravioLegacy;
 using System;
 using System.Collections;
@@ -77,7 +77,7 @@ namespace fill
         {
             PanelColor = ColorUtil.GetRandomColor();
 
-            var gameManager = GameManager.instance;
+            var gameManager = GameManager.Instance;
             playingTime.Reset();
 
             AdWrapper.HideRectangle();

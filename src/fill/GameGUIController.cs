@@ -1,6 +1,6 @@
 using System;
 using Belravio;
-using Belravio.Audio;
+using static Belravio.Audio;
 using BelravioLegacy;
 using System.Collections;
 using UnityEngine;
@@ -192,9 +192,8 @@ namespace fill
                 .Subscribe(_ => composite.Dispose())
                 .AddTo(composite);
 
-            // Analytics level and stage values are sent 1-based by adding 1.
             listener.OnAdOpeningAsObservable()
-                .Subscribe(_ => AnalyticsWrapper.LogAdEvent(AnalyticsWrapper.AdEventName.ad_begin_reward_movie_hint, gameManager.PlayStageMode, gameManager.PlayStageLevel +1, gameManager.PlayStageNumber +1))
+                .Subscribe(_ => AnalyticsWrapper.LogAdEvent(AnalyticsWrapper.AdEventName.ad_begin_reward_movie_hint, gameManager.PlayStageMode, gameManager.PlayStageLevel, gameManager.PlayStageNumber))
                 .AddTo(composite);
 
             listener.OnAdRewardedAsObservable()
@@ -203,7 +202,7 @@ namespace fill
                 .Subscribe(_ =>
                 {
                     ShowHint();
-                    AnalyticsWrapper.LogAdEvent(AnalyticsWrapper.AdEventName.ad_watched_reward_movie_hint, gameManager.PlayStageMode, gameManager.PlayStageLevel + 1, gameManager.PlayStageNumber + 1);
+                    AnalyticsWrapper.LogAdEvent(AnalyticsWrapper.AdEventName.ad_watched_reward_movie_hint, gameManager.PlayStageMode, gameManager.PlayStageLevel, gameManager.PlayStageNumber);
                 })
                 .AddTo(composite);
 
