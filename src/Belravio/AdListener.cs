@@ -16,7 +16,11 @@ namespace Belravio
 		public void InvokeAdLoaded(AdCategory category) { OnAdLoaded?.Invoke(category); }
 		public void InvokeAdFailedToLoad(AdCategory category, string message) { OnAdFailedToLoad?.Invoke(category, message); }
 		public void InvokeAdOpening(AdCategory category) { OnAdOpening?.Invoke(category); }
-		public void InvokeAdClosed(AdCategory category) { OnAdClosed?.Invoke(category); }
+		public void InvokeAdClosed(AdCategory category)
+		{
+			UnityEngine.Debug.Log("[Ad] " + category + " closed");
+			OnAdClosed?.Invoke(category);
+		}
 		public void InvokeAdLeavingApplication(AdCategory category) { OnAdLeavingApplication?.Invoke(category); }
 	}
 

@@ -173,7 +173,7 @@ namespace UniRx
         {
             get
             {
-                if (!instance || !instance.gameObject)
+                if (!instance)
                 {
                     var go = new GameObject("MainThreadDispatcher");
                     DontDestroyOnLoad(go);
@@ -345,12 +345,12 @@ namespace UniRx.Triggers
     /// <summary>Hidden trigger added to a gameObject; its OnDestroy raises the observable once.</summary>
     class ObservableDestroyTrigger : MonoBehaviour
     {
-        public readonly Subject<Unit> destroyed = new Subject<Unit>();
+        public readonly Subject<Unit> onDestroy = new Subject<Unit>();
 
         void OnDestroy()
         {
-            destroyed.OnNext(Unit.Default);
-            destroyed.OnCompleted();
+            onDestroy.OnNext(Unit.Default);
+            onDestroy.OnCompleted();
         }
     }
 
@@ -360,7 +360,7 @@ namespace UniRx.Triggers
         {
             var trigger = component.GetComponent<ObservableDestroyTrigger>();
             if (!trigger) trigger = component.gameObject.AddComponent<ObservableDestroyTrigger>();
-            return trigger.destroyed;
+            return trigger.onDestroy;
         }
     }
 }
