@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Opens the game's dialogs as children of its own object, with a layer for effects beside them.
+/// Opens the game's dialogs, each a new object of its own, and holds the layer for effects.
 /// </summary>
 public class DialogManager : Singleton<DialogManager>
 {
@@ -104,7 +104,6 @@ public class DialogManager : Singleton<DialogManager>
     T Create<T>(string name, string message) where T : Dialog
     {
         var obj = new GameObject(name);
-        obj.transform.SetParent(transform);
         obj.AddComponent<Text>().text = message;
         return obj.AddComponent<T>();
     }

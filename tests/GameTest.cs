@@ -24,7 +24,7 @@ public abstract class GameTest : IDisposable
         AdMobModule.WatchRewardToEnd = true;
         Debug.isDebugBuild = false;
         Application.systemLanguage = SystemLanguage.English;
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "fill-tests");
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "fill-tests-" + Environment.ProcessId);
         PlayerPrefs.DeleteAll();
         Console.SetOut(log);
     }

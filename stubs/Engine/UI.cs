@@ -16,7 +16,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke()
         {
@@ -39,13 +38,10 @@ namespace UnityEngine.UI
 
     public class Image : Graphic { }
 
-    public class Selectable : Behaviour
+    public class Button : Behaviour
     {
         public bool interactable = true;
-    }
 
-    public class Button : Selectable
-    {
         public class ButtonClickedEvent : Events.UnityEvent { }
 
         public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
