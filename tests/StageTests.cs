@@ -21,8 +21,7 @@ public class StageTests : GameTest
     {
         Boot();
         var at = Log.Length;
-        Do("play Beginner 1 2");
-        StandIn.Frame();
+        Do("play Beginner 1 2", "wait 0.3");
         Draw(2);
         Path(1);
         Do("wait 1");
@@ -151,8 +150,8 @@ public class StageTests : GameTest
         Done(b, 1, 51, 13);
         Earns("Beginner 1 2", "beginnerlv1_50_stages", "all_beginnerlv1_stages");
         Done(b, 1, 99, 3);
-        Earns("Beginner 1 100", "all_beginnerlv1_stages", "all_beginner_stages");
         for (var l = 2; l <= 5; l++) Done(b, l, l < 5 ? 100 : 99);
+        Earns("Beginner 1 100", "all_beginnerlv1_stages", "all_beginner_stages");
         Earns("Beginner 5 100", "all_beginner_stages", "all_stages");
         for (var m = 1; m < 4; m++)
             for (var l = 1; l <= 5; l++) Done((StageMode)m, l, m * l == 15 ? 99 : 100);
