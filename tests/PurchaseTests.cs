@@ -18,6 +18,7 @@ public class PurchaseTests : GameTest
     {
         Boot();
         Assert.True(Iap.IsInitialized);
+        Assert.Contains("Store: unlock_master is fillin.puzzle.free.unlock_master on GooglePlay", Log);
         Assert.Equal(6, Iap.IAPItemMaster.Count(i => i.LocalPrice == "$0.99" && i.LocalDescription == i.IdUnityIAP));
     }
 

@@ -66,7 +66,7 @@ namespace UnityEngine.Purchasing
     /// <summary>Store ids of one product: { storeSpecificId, storeName }.</summary>
     public class IDs : IEnumerable
     {
-        readonly Dictionary<string, string> ids = new Dictionary<string, string>();
+        internal readonly Dictionary<string, string> ids = new Dictionary<string, string>();
 
         public void Add(string id, params string[] stores)
         {
@@ -93,7 +93,7 @@ namespace UnityEngine.Purchasing
         {
             products.byId[id] = new Product
             {
-                definition = new ProductDefinition { id = id, type = type },
+                definition = new ProductDefinition { id = id, type = type, storeSpecificId = storeIDs.ids[GooglePlay.Name] },
                 metadata = new ProductMetadata { localizedPriceString = "$0.99", localizedDescription = id }
             };
         }
@@ -109,6 +109,10 @@ namespace UnityEngine.Purchasing
                 return;
             }
             var store = new StandInStore(listener, builder.products);
+            foreach (var product in builder.products.byId.Values)
+            {
+                Debug.Log("Store: " + product.definition.id + " is " + product.definition.storeSpecificId + " on " + GooglePlay.Name);
+            }
             listener.OnInitialized(store, store);
         }
     }
@@ -176,6 +180,7 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; internal set; }
         public ProductType type { get; internal set; }
+        public string storeSpecificId { get; internal set; }
     }
 
     public class ProductMetadata
