@@ -16,8 +16,6 @@ public class AdTests : GameTest
         return Log.Length;
     }
 
-    int Count(string text) => Log.Split(text).Length - 1;
-
     [Fact]
     public void BootAdSkipsTheFirstLaunchShowsOnALaterOneAndKeepsItsInterval()
     {

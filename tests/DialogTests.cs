@@ -6,7 +6,6 @@ using Xunit;
 public class DialogTests : GameTest
 {
     int At(string s) { var i = Log.IndexOf(s); Assert.True(i >= 0, s); return i; }
-    int Count(string s) => Log.Split(s).Length - 1;
     static int Hints => ItemInfoObject.Instance.HintItemCount;
     static void Jp() => Application.systemLanguage = SystemLanguage.Japanese;
 

@@ -36,6 +36,11 @@ public abstract class GameTest : IDisposable
 
     protected string Log { get { return log.ToString(); } }
 
+    protected int Count(string part)
+    {
+        return Log.Split(part).Length - 1;
+    }
+
     /// <summary>Boots as the host does and runs until the scene Main has loaded.</summary>
     protected static void Boot()
     {

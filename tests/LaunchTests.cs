@@ -9,8 +9,6 @@ public class LaunchTests : GameTest
     const string InstallKey = "ApplicationInfo.InstallDateTime";
     static AppConfig.InterstitialAdOnResumeConfig Resume { get { return AppConfig.Instance.AdManager.InterstitialAdOnResume; } }
 
-    static int Count(string text, string part) { return text.Split(new[] { part }, StringSplitOptions.None).Length - 1; }
-
     [Fact]
     public void LaunchStartsTheModulesSavesInstallTimeAndSendsLaunch()
     {
@@ -29,7 +27,7 @@ public class LaunchTests : GameTest
         StandIn.Reset();
         Boot();
         Assert.Equal(first, PlayerPrefs.GetString(InstallKey));
-        Assert.Equal(2, Count(Log, "Event launch"));
+        Assert.Equal(2, Count("Event launch"));
     }
 
     [Fact]
@@ -65,7 +63,7 @@ public class LaunchTests : GameTest
             ClearStage();
             Do("tap Next", "wait 1");
             ClearStage();
-            Assert.Equal(2, Count(Log, "Event ad_show_interstitial_stage_clear"));
+            Assert.Equal(2, Count("Event ad_show_interstitial_stage_clear"));
         }
         finally
         {

@@ -10,10 +10,10 @@ public class StageTests : GameTest
     static int Hints => ItemInfoObject.Instance.HintItemCount;
     static void AtMain() => Assert.Equal("Main", SceneManager.GetActiveScene().name);
     string From(int at) => Log.Substring(at);
-    static void Path(params int[] o) => Assert.Equal(o, OnPath());
-    static Vector3 Pos(int o) => PanelAt(o).transform.localPosition;
-    static Vector2 Pt(int o) => Camera.main.WorldToScreenPoint(Pos(o));
-    static string A(string name) => "achievement " + typeof(GPGSIds).GetField("achievement_achievement_clear_" + name).GetValue(null);
+    static void Path(params int[] orders) => Assert.Equal(orders, OnPath());
+    static Vector3 Position(int order) => PanelAt(order).transform.localPosition;
+    static Vector2 ScreenPoint(int order) => Camera.main.WorldToScreenPoint(Position(order));
+    static string Achievement(string name) => "achievement " + typeof(GPGSIds).GetField("achievement_achievement_clear_" + name).GetValue(null);
     static void Hinted(int to) => Assert.Equal(Enumerable.Range(2, to - 1), Object.FindObjectsOfType<Panel>().Where(p => p.HintFrom).Select(p => p.OrderNum).OrderBy(o => o));
 
     [Fact]
@@ -27,10 +27,10 @@ public class StageTests : GameTest
         Do("wait 1");
         Draw(2);
         Path(1, 2);
-        Assert.Equal(new Vector3(1, 1), Pos(1));
-        Assert.Equal(new Vector3(-1, 1), Pos(5));
-        Assert.InRange(1.5f * (Pt(9).x - Pt(5).x), .75f * Screen.width, Screen.width);
-        Assert.InRange(1.5f * (Pt(5).y - Pt(9).y), 0, Screen.height);
+        Assert.Equal(new Vector3(1, 1), Position(1));
+        Assert.Equal(new Vector3(-1, 1), Position(5));
+        Assert.InRange(1.5f * (ScreenPoint(9).x - ScreenPoint(5).x), .75f * Screen.width, Screen.width);
+        Assert.InRange(1.5f * (ScreenPoint(5).y - ScreenPoint(9).y), 0, Screen.height);
         Assert.Matches(@"Audio: bgm_game_\d \(loop\)", From(at));
         Assert.Contains("Event play_stage mode=Beginner level=1 stage=2", From(at));
     }
@@ -41,12 +41,12 @@ public class StageTests : GameTest
         Play("Beginner", 1, 1);
         Draw(2, 3, 4);
         Path(1, 2, 3, 4);
-        Assert.Equal(3, Log.Split("se_color_fill").Length - 1);
+        Assert.Equal(3, Count("se_color_fill"));
         Draw(2);
         Path(1, 2);
         Draw(9);
         Path(1, 2);
-        StandIn.Touch(Pt(3), Pt(5));
+        StandIn.Touch(ScreenPoint(3), ScreenPoint(5));
         StandIn.Frame();
         Path(1, 2);
     }
@@ -86,8 +86,8 @@ public class StageTests : GameTest
         Assert.True(StageMode.Beginner.GetCompleteState(1)[0]);
         Assert.Equal(1, PreferenceManager.StageCompleteCountOfAll);
         Assert.Contains("score 1 to " + GPGSIds.achievement_leaderboard_clear_stages, s);
-        Assert.Contains(A("beginnerlv1_first_stage"), s);
-        Assert.DoesNotContain(A("beginnerlv1_10_stages"), s);
+        Assert.Contains(Achievement("beginnerlv1_first_stage"), s);
+        Assert.DoesNotContain(Achievement("beginnerlv1_10_stages"), s);
         Assert.Contains("[Next]", s);
         Assert.Matches(@"Event clear_stage mode=Beginner level=1 stage=1 play_time=[1-4]\D", s);
     }
@@ -104,7 +104,7 @@ public class StageTests : GameTest
         Assert.DoesNotContain("Scene loaded", s);
         Assert.Contains("Event play_stage mode=Beginner level=1 stage=2", s);
         Assert.Contains("Stage: Level 1 - 2", s);
-        Assert.Equal(new Vector3(1, 1), Pos(1));
+        Assert.Equal(new Vector3(1, 1), Position(1));
         Path(1, 2);
         Do("play Expert 5 100", "wait 1");
         ClearStage();
@@ -126,9 +126,9 @@ public class StageTests : GameTest
         Assert.Contains("[Next]", Log);
     }
 
-    static void Done(StageMode m, int l, int to, int from = 1)
+    static void Done(StageMode mode, int level, int to, int from = 1)
     {
-        for (var s = from; s <= to; s++) m.UpdateCompleteStates(l, s);
+        for (var stage = from; stage <= to; stage++) mode.UpdateCompleteStates(level, stage);
     }
 
     void Earns(string play, string earned, string notYet = null)
@@ -136,25 +136,25 @@ public class StageTests : GameTest
         Do("play " + play, "wait 1");
         var at = Log.Length;
         ClearStage();
-        Assert.Contains(A(earned), From(at));
-        if (notYet != null) Assert.DoesNotContain(A(notYet), From(at));
+        Assert.Contains(Achievement(earned), From(at));
+        if (notYet != null) Assert.DoesNotContain(Achievement(notYet), From(at));
     }
 
     [Fact]
     public void AchievementsAt1050AndAll()
     {
         Boot();
-        var b = StageMode.Beginner;
-        Done(b, 1, 12, 4);
+        var beginner = StageMode.Beginner;
+        Done(beginner, 1, 12, 4);
         Earns("Beginner 1 1", "beginnerlv1_10_stages", "beginnerlv1_50_stages");
-        Done(b, 1, 51, 13);
+        Done(beginner, 1, 51, 13);
         Earns("Beginner 1 2", "beginnerlv1_50_stages", "all_beginnerlv1_stages");
-        Done(b, 1, 99, 3);
-        for (var l = 2; l <= 5; l++) Done(b, l, l < 5 ? 100 : 99);
+        Done(beginner, 1, 99, 3);
+        for (var level = 2; level <= 5; level++) Done(beginner, level, level < 5 ? 100 : 99);
         Earns("Beginner 1 100", "all_beginnerlv1_stages", "all_beginner_stages");
         Earns("Beginner 5 100", "all_beginner_stages", "all_stages");
-        for (var m = 1; m < 4; m++)
-            for (var l = 1; l <= 5; l++) Done((StageMode)m, l, m * l == 15 ? 99 : 100);
+        for (var mode = 1; mode < 4; mode++)
+            for (var level = 1; level <= 5; level++) Done((StageMode)mode, level, mode * level == 15 ? 99 : 100);
         Earns("Master 5 100", "all_stages");
     }
 
