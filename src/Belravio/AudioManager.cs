@@ -12,15 +12,16 @@ namespace Belravio
 		AudioSource seSource;
 
 		/// <summary>
-		/// Creates the manager; its Awake adds the two sources.
+		/// Creates the manager; its Setup adds the two sources.
 		/// </summary>
 		public static void Initialize()
 		{
 			_ = Instance;
 		}
 
-		void Awake()
+		protected override void Setup()
 		{
+			base.Setup();
 			bgmSource = gameObject.AddComponent<AudioSource>();
 			bgmSource.loop = true;
 			seSource = gameObject.AddComponent<AudioSource>();

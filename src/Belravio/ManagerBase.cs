@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using UnityEngine;
+using BelravioLegacy;
 
 namespace Belravio
 {
@@ -7,29 +7,11 @@ namespace Belravio
 	/// Singleton behaviour that outlives scenes and passes the app's pause, resume and quit to its
 	/// callback objects.
 	/// </summary>
-	public class ManagerBase<T> : MonoBehaviour where T : ManagerBase<T>
+	public class ManagerBase<T> : Singleton<T> where T : ManagerBase<T>
 	{
-		static T instance;
-
-		/// <summary>
-		/// The live one; if none, created on a new object kept across scenes.
-		/// </summary>
-		public static T Instance
+		protected override void Setup()
 		{
-			get
-			{
-				if (instance == null)
-				{
-					instance = FindObjectOfType<T>();
-				}
-				if (instance == null)
-				{
-					var obj = new GameObject(typeof(T).Name);
-					DontDestroyOnLoad(obj);
-					instance = obj.AddComponent<T>();
-				}
-				return instance;
-			}
+			DontDestroyOnLoad(gameObject);
 		}
 
 		protected readonly List<CallbackObject> callbackObjects = new List<CallbackObject>();
