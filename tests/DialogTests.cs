@@ -92,15 +92,14 @@ public class DialogTests : GameTest
         PreferenceManager.StageCompleteCountOfAll = 1;
         UpdateInfoCommand.OnCommandCompleteAsObservable().Subscribe(_ => { }, null, () => done = true);
         var before = done;
-        UpdateInfoCommand.Execute();
+        Boot(); // the scene Main's start runs it
         Assert.Equal(before, done); // done only when the dialog closes
         Do("screen", "tap OK");
         Assert.True(done);
-        UpdateInfoCommand.Execute();
+        Do("play Beginner 1 1", "tap Menu", "tap Top", "wait 1");
         Assert.Equal(5, Hints);
         PlayerPrefs.DeleteAll();
-        UpdateInfoCommand.Execute();
-        Do("screen");
+        Do("play Beginner 1 1", "tap Menu", "tap Top", "wait 1", "screen");
         Assert.Equal(1, Count("UpdateInfoDialog:"));
         Assert.Equal(0, Hints);
     }

@@ -223,5 +223,7 @@ public class StageTests : GameTest
         Assert.Equal(StageMode.Expert.GetPageIndex(), GameManager.Instance.MainPageIndex);
         Do("play Expert 5 3", "wait 1", "tap Menu", "tap Top", "wait 1");
         AtMain();
+        Do("play Expert 5 3", "wait 1", "tap Menu", "tap Top", "wait 1");
+        Assert.Equal(1, Count("ReturnTop opens")); // once within its interval
     }
 }

@@ -6,6 +6,7 @@ namespace fill
     {
         public static void LoadMainScene()
         {
+            AdWrapper.ShowReturnTop();
             SceneManager.LoadScene(SceneName.Main);
         }
     }
