@@ -218,6 +218,7 @@ public class StageTests : GameTest
         Do("tap Resume");
         Draw(2);
         Path(1, 2);
+        StandIn.Run(60); // past the ReturnTop interval of an earlier test in this process
         Do("tap Menu", "tap SelectStage", "wait 1");
         AtMain();
         Assert.Equal(StageMode.Expert.GetPageIndex(), GameManager.Instance.MainPageIndex);
