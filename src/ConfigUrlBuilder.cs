@@ -1,6 +1,6 @@
 public static class ConfigUrlBuilder
 {
-    private static readonly string ConfigUrlBase = "https://play.google.com/store/apps/details?id=fillin.puzzle.free";
+    private static readonly string ConfigUrlBase = "https://play.google.com/store/apps/details?id=fillin.puzzle.free&platform={0}&config={1}";
     private const string PlatformIOS = "ios";
     private const string PlatformAndroid = "android";
 

@@ -84,11 +84,12 @@ public class LaunchTests : GameTest
     }
 
     [Fact]
-    public void ConfigNameFollowsThePlayersLanguage()
+    public void ConfigNameAndUrlFollowThePlayersLanguage()
     {
         Assert.Equal("overseas_v3.0", ConfigUrlBuilder.ConfigName());
         Application.systemLanguage = SystemLanguage.Japanese;
         Assert.Equal("default_v3.0", ConfigUrlBuilder.ConfigName());
+        Assert.EndsWith("&platform=android&config=default_v3.0", ConfigUrlBuilder.Build());
     }
 
     [Fact]
