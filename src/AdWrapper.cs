@@ -25,7 +25,7 @@ public static class AdWrapper
     private static AdManager adManager;
     private static bool initialBoot = false;
 
-    public static bool IsShowingRetunTop { get; private set; }
+    public static bool IsShowingReturnTop { get; private set; }
 
 
 
@@ -257,8 +257,8 @@ public static class AdWrapper
         }
         adIntervalTimer.ResetTimer(AdCategory.ReturnTop, Time.realtimeSinceStartup);
         // Set before showing and cleared only by the callback passed below.
-        IsShowingRetunTop = true;
-        adManager.ShowInterstitial(AdCategory.ReturnTop, (_, __) => IsShowingRetunTop = false);
+        IsShowingReturnTop = true;
+        adManager.ShowInterstitial(AdCategory.ReturnTop, (_, __) => IsShowingReturnTop = false);
     }
 
     /// <summary>
@@ -279,7 +279,7 @@ public static class AdWrapper
     {
         adManager.ShowRewardBasedVideoAd(AdCategory.Reward, ShowRewardCallBack);
     }
-    static void ShowRewardCallBack(AdCategory arg1, bool isShown, bool isRewarded)
+    static void ShowRewardCallBack(AdCategory adCategory, bool isShown, bool isRewarded)
     {
         // Item1 is isShown, Item2 is isRewarded. Every subscriber receives every result, not only
         // its own request's.

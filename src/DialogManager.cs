@@ -82,7 +82,7 @@ public class DialogManager : Singleton<DialogManager>
         return ShowInfo("InfoDialog", TextManager.Instance[TextData.dialog_movie_no_stock]);
     }
 
-    public Dialog ShowInfoFailMovieHintbySkipDialog()
+    public Dialog ShowInfoFailMovieHintBySkipDialog()
     {
         return ShowInfo("InfoDialog", TextManager.Instance[TextData.dialog_movie_skip]);
     }

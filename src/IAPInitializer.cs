@@ -20,7 +20,7 @@ public class IAPInitializer : MonoBehaviour
     /// trueの場合、IAPに失敗した場合にエラーダイアログを表示する
     /// コインパック購入画面からの挿入でしか使用しない
     /// </summary>
-    public static bool EnebleErrorDialog = false;
+    public static bool EnableErrorDialog = false;
 
     void Awake()
     {
@@ -39,7 +39,7 @@ public class IAPInitializer : MonoBehaviour
     {
         // Set even when IAP is already initialized, so later purchase failures follow the latest
         // caller's choice.
-        EnebleErrorDialog = withErrorDialog;
+        EnableErrorDialog = withErrorDialog;
 
         if (manager.IsInitialized)
         {
@@ -56,7 +56,7 @@ public class IAPInitializer : MonoBehaviour
         // NW未接続の場合は通信せず終了
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
-            if (EnebleErrorDialog)
+            if (EnableErrorDialog)
             {
                 ShowNetworkErrorDialog();
             }
@@ -75,7 +75,7 @@ public class IAPInitializer : MonoBehaviour
             // Detached only on success. After a failure the handler stays for the next attempt.
             manager.OnIAPInitialized -= OnIapInitialized;
         }
-        else if (EnebleErrorDialog)
+        else if (EnableErrorDialog)
         {
             ShowIAPErrorDialog();
         }
@@ -117,19 +117,19 @@ public class IAPInitializer : MonoBehaviour
         Exception exception = null;
         try
         {
-            var itemelementToBuy = itemMaster.First(itemElement => id == itemElement.IdUnityIAP);
+            var itemElementToBuy = itemMaster.First(itemElement => id == itemElement.IdUnityIAP);
 
             // 成功したので、アイテムを加算する
-            switch (itemelementToBuy.Category)
+            switch (itemElementToBuy.Category)
             {
                 case IAPItemMaster.ItemElement.ItemCategory.UnLockMode:
-                    IncreaseUnlock(itemelementToBuy);
+                    IncreaseUnlock(itemElementToBuy);
                     break;
                 case IAPItemMaster.ItemElement.ItemCategory.RemoveADs:
                     IncreaseRemoveADs();
                     break;
                 case IAPItemMaster.ItemElement.ItemCategory.Hint:
-                    IncreaseHint(itemelementToBuy);
+                    IncreaseHint(itemElementToBuy);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -143,10 +143,10 @@ public class IAPInitializer : MonoBehaviour
         return exception == null;
     }
 
-    void IncreaseHint(IAPItemMaster.ItemElement itemelementToBuy)
+    void IncreaseHint(IAPItemMaster.ItemElement itemElementToBuy)
     {
         var itemInfoObj = ItemInfoObject.Instance;
-        itemInfoObj.AddHintItem(itemelementToBuy.ExtraAsInt());
+        itemInfoObj.AddHintItem(itemElementToBuy.ExtraAsInt());
         itemInfoObj.Save();
     }
 

@@ -156,11 +156,11 @@ public class IAPManager : Singleton<IAPManager>, IStoreListener
         return PurchaseProcessingResult.Complete;
     }
 
-    public void OnPurchaseFailed(Product i, PurchaseFailureReason p)
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
         if (OnIAPPurchaseFail != null)
         {
-            OnIAPPurchaseFail(i.definition.id, p);
+            OnIAPPurchaseFail(product.definition.id, failureReason);
         }
     }
 

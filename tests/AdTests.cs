@@ -101,10 +101,10 @@ public class AdTests : GameTest
         AdWrapper.SetInterval(AdCategory.ReturnTop, 0);
         AdWrapper.ShowReturnTop();
         StandIn.Run(0.4f);
-        Assert.True(AdWrapper.IsShowingRetunTop);
+        Assert.True(AdWrapper.IsShowingReturnTop);
         StandIn.Run(0.2f);
         Assert.Contains("ReturnTop closes", Log);
-        Assert.False(AdWrapper.IsShowingRetunTop);
+        Assert.False(AdWrapper.IsShowingReturnTop);
     }
 
     [Fact]

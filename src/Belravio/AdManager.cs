@@ -45,7 +45,7 @@ namespace Belravio {
 
 		bool IsInterstitialAdLoaded(AdCategory category);
 
-		void InitializeRewarBasedVideoAd (AdCategory category);
+		void InitializeRewardBasedVideoAd (AdCategory category);
 
 		void LoadRewardBasedVideoAd (AdCategory category, Action<AdCategory, bool> callback = null);
 
@@ -101,7 +101,7 @@ namespace Belravio {
 							Module.InitializeInterstitialAd (pair.Key);
 							Module.LoadInterstitialAd (pair.Key);
 						} else {
-							Module.InitializeRewarBasedVideoAd (pair.Key);
+							Module.InitializeRewardBasedVideoAd (pair.Key);
 							Module.LoadRewardBasedVideoAd (pair.Key);
 						}
 					}

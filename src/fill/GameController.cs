@@ -109,7 +109,7 @@ namespace fill
             hintPrevPanel = stageCreator.StartPanel;
             gameCamera.SetCameraView(stageCreator.MatrixPanel);
             // Rearmed per stage so the completion callback runs once for each new stage.
-            isFinishCompelteAnimationCalled = false;
+            isFinishCompleteAnimationCalled = false;
 
             // The title-screen track is excluded from in-stage music.
             var bgmList = ((BGM[])Enum.GetValues(typeof(BGM))).Cast<BGM>().Where(v => v != BGM.bgm_top).ToList();
@@ -214,7 +214,7 @@ namespace fill
             LeaderboardAchievementManager.SubmitAchievement(gameManager.PlayStageMode, gameManager.PlayStageLevel);
         }
 
-        private bool isFinishCompelteAnimationCalled = false;
+        private bool isFinishCompleteAnimationCalled = false;
 
         /// <summary>
         /// Guarded so a repeated animation callback cannot show the result dialogs or the
@@ -222,11 +222,11 @@ namespace fill
         /// </summary>
         public void CallbackFinishCompleteAnimation()
         {
-            if (isFinishCompelteAnimationCalled)
+            if (isFinishCompleteAnimationCalled)
             {
                 return;
             }
-            isFinishCompelteAnimationCalled = true;
+            isFinishCompleteAnimationCalled = true;
 
             // Interstitials are skipped until the total clear count reaches the remotely
             // configured threshold.
@@ -250,7 +250,7 @@ namespace fill
         /// A stored count of -1 switches review prompts off for good; otherwise the count climbs to
         /// 20 and then resets to 0.
         /// </summary>
-        private static readonly int ReviewControllCountNever = -1;
+        private static readonly int ReviewControlCountNever = -1;
         private static readonly int ReviewRequestByNumberOfPlayingGames = 20;
 
         private void StageFinish()
@@ -267,7 +267,7 @@ namespace fill
             // Example: a stored 19 becomes 20 after this clear, which prompts a review and stores
             // 0.
             var control = PreferenceManager.ReviewControlCount;
-            if (control != ReviewControllCountNever)
+            if (control != ReviewControlCountNever)
             {
                 control++;
                 if (control >= ReviewRequestByNumberOfPlayingGames)

@@ -220,7 +220,7 @@ namespace fill
                     }
                     else if (!finish)
                     {
-                        dialogManager.ShowInfoFailMovieHintbySkipDialog();
+                        dialogManager.ShowInfoFailMovieHintBySkipDialog();
                     }
                 })
                 .AddTo(composite);

@@ -28,7 +28,7 @@ public class AdMobModule : AdModule
 
     public void InitializeBannerAd(AdCategory category, BannerAdSize adSize) { Init(category, new AdListener(), adSize + " banner"); }
     public void InitializeInterstitialAd(AdCategory category) { Init(category, new AdListener(), "interstitial"); }
-    public void InitializeRewarBasedVideoAd(AdCategory category) { Init(category, new VideoAdListener(), "reward video"); }
+    public void InitializeRewardBasedVideoAd(AdCategory category) { Init(category, new VideoAdListener(), "reward video"); }
 
     private void Init(AdCategory category, AdListener listener, string kind)
     {
