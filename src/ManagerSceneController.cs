@@ -30,6 +30,6 @@ public class ManagerSceneController : MonoBehaviour
         AdWrapper.BannerListener.OnAdOpeningAsObservable().Subscribe(_ => AnalyticsWrapper.LogAdEvent(AnalyticsWrapper.AdEventName.ad_click_banner_footer));
         
         AdWrapper.ShowBanner();
-        SceneManager.LoadSceneAsync("Main");
+        SceneManager.LoadSceneAsync(SceneName.Main);
     }
 }

@@ -112,7 +112,7 @@ namespace fill
             isFinishCompleteAnimationCalled = false;
 
             // The title-screen track is excluded from in-stage music.
-            var bgmList = ((BGM[])Enum.GetValues(typeof(BGM))).Cast<BGM>().Where(v => v != BGM.bgm_top).ToList();
+            var bgmList = ((BGM[])Enum.GetValues(typeof(BGM))).Where(v => v != BGM.bgm_top).ToList();
             ManagerBase<AudioManager>.Instance.PlayBGM(bgmList.Random());
 
             AnalyticsWrapper.LogStageEvent(AnalyticsWrapper.StageEventName.play_stage,
@@ -199,7 +199,7 @@ namespace fill
             ManagerBase<AudioManager>.Instance.StopBGM();
             ManagerBase<AudioManager>.Instance.PlaySE(SE.se_clear);
 
-            var panels = GameObject.FindGameObjectsWithTag("Panel");
+            var panels = GameObject.FindGameObjectsWithTag(TagName.Panel);
             foreach (var panel in panels)
             {
                 panel.GetComponent<Panel>().CompletePanel();
@@ -354,8 +354,7 @@ namespace fill
                     }).AddTo(this);
             }
 
-            var _gameManager = GameManager.Instance;
-            AnalyticsWrapper.LogStageEvent(AnalyticsWrapper.StageEventName.clear_stage, _gameManager.PlayStageMode, _gameManager.PlayStageLevel, _gameManager.PlayStageNumber, playingTime.PastTimeSec);
+            AnalyticsWrapper.LogStageEvent(AnalyticsWrapper.StageEventName.clear_stage, gameManager.PlayStageMode, gameManager.PlayStageLevel, gameManager.PlayStageNumber, playingTime.PastTimeSec);
         }
 
         private static void ShowRectangle()
@@ -456,7 +455,7 @@ namespace fill
             var orderDraw = hintStartOrder;
             var prevPanel = hintPrevPanel;
 
-            var objPanels = GameObject.FindGameObjectsWithTag("Panel");
+            var objPanels = GameObject.FindGameObjectsWithTag(TagName.Panel);
             // Each hint reveals up to 5 panels 0.07 s apart, continuing from where the previous
             // hint stopped; example: the first hint covers orders 2 to 6, the second 7 to 11.
             for (var i = 0; i < 5; i++)
